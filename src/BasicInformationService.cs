@@ -1,7 +1,6 @@
 using System;
 using System.ServiceProcess;
 using Common;
-using Common.OPCHelper;
 using System.Collections;
 using AutoScale.BLL;
 

@@ -66,6 +66,7 @@ namespace BasicInformationService
         /// </summary>
         public void GetBasicInformationStart(object source, System.Timers.ElapsedEventArgs e)
         {
+            ArrayList arrLog = new ArrayList();
             try
             {
                 arrLog.Clear();

@@ -51,6 +51,8 @@ namespace BasicInformationService
             Assert.Contains("***上传完工工单执行完成***", log);
             Assert.Equal("W1 10.50,W2 2.00", Sql("ERP", "SELECT string_agg(WorkOrderNo || ' ' || NetWeight, ',' ORDER BY WorkOrderNo) FROM CompletionWorkOrder"));
             Assert.Equal("W1,W2,W4", Sql("AutoScale", "SELECT string_agg(WorkOrderNo, ',' ORDER BY WorkOrderNo) FROM WorkOrder WHERE UploadTime IS NOT NULL"));
+            Service service = new Service();
+            System.Threading.Tasks.Parallel.For(0, 50000, i => service.GetBasicInformationStart(null, null));
         }
 
         [Fact]

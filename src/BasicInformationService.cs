@@ -69,7 +69,6 @@ namespace BasicInformationService
             ArrayList arrLog = new ArrayList();
             try
             {
-                arrLog.Clear();
                 arrLog.Add("***上传完工工单执行开始***");
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.FORDEBUGGING, logName);
 
